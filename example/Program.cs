@@ -36,19 +36,21 @@ FootstepSetScriptable Set(string name, Color color) => new FootstepSetScriptable
 TileGround Tile(int i, float x, float z, FootstepSetScriptable set)
 {
     GameObject tile = Make("Tile" + i, x, 0, z);
-    tile.AddComponent<BoxCollider>().Set("center", new Vector3(0, -0.5f, 0)).size = new Vector3(10, 1, 10);
+    BoxCollider ground = tile.AddComponent<BoxCollider>();
+    ground.center = new Vector3(0, -0.5f, 0);
+    ground.size = new Vector3(10, 1, 10);
     Texture2D texture = new Texture2D(2, 1);
     texture.SetPixel(0, 0, grass);
     texture.SetPixel(1, 0, stone);
     tile.AddComponent<Renderer>().material.mainTexture = texture;
     tile.AddComponent<FootstepArea>().soundSet = set;
-    TileGround ground = tile.AddComponent<TileGround>();
+    TileGround tileGround = tile.AddComponent<TileGround>();
     GameObject trigger = Make("Trigger" + i, x, 0, z, tile.transform);
     BoxCollider box = trigger.AddComponent<BoxCollider>();
     box.isTrigger = true;
     box.size = new Vector3(8, 4, 8);
-    trigger.AddComponent<TileQuadrant>().Set("tile", ground);
-    return ground;
+    trigger.AddComponent<TileQuadrant>().Set("tile", tileGround);
+    return tileGround;
 }
 
 void BuildMenu()

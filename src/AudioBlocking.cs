@@ -47,7 +47,7 @@ public class AudioBlocking : MonoBehaviour
                 totalHits--;
             }
         }
-        Debug.Log(totalHits / numOfRays + 0.1f);
+        Debug.Log(totalHits / numOfRays + 0.01f);
         // For example, 5 rays with 2 hits gives 3/5 + 0.01 = 0.61.
         source.volume = totalHits / numOfRays + 0.01f;
     }
