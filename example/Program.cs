@@ -81,7 +81,9 @@ void BuildWorld()
 
     blocked = Source("Blocked", 0, 1, 20);
     blocked.gameObject.AddComponent<AudioBlocking>().Set("source", blocked);
-    Make("Wall", 0.3f, 1, 16).AddComponent<BoxCollider>().size = new Vector3(1, 3, 0.5f);
+    GameObject wall = Make("Wall", 0.3f, 1, 16);
+    wall.layer = 6;
+    wall.AddComponent<BoxCollider>().size = new Vector3(1, 3, 0.5f);
 
     GameObject zone = Make("Zone", 30, 0, 5);
     LineRenderer outline = zone.AddComponent<LineRenderer>();

@@ -1,7 +1,8 @@
 /*
  * Lowers an audio source's volume when obstacles stand between it and the player. Each frame it
  * casts numOfRays parallel rays towards the player from points spread across sampleWidth. The
- * volume is the share of rays that hit nothing, plus 0.01.
+ * volume is the share of rays that hit nothing, plus 0.01. Only colliders on layer 6 (layerMask 64)
+ * block, so the player's own collider does not.
  */
 using UnityEngine;
 
@@ -41,7 +42,7 @@ public class AudioBlocking : MonoBehaviour
             Debug.DrawRay(startPos + r * widthPerRay * i, dir, Color.red);
             RaycastHit hit;
             // Ray length is dir.magnitude, so only hits between the source and the player count.
-            if (Physics.Raycast( startPos + r * widthPerRay * i, dir, out hit, dir.magnitude))
+            if (Physics.Raycast( startPos + r * widthPerRay * i, dir, out hit, dir.magnitude, layerMask))
             {
                 Debug.Log(hit.collider.gameObject.name);
                 totalHits--;

@@ -85,6 +85,10 @@ public class AudioZone : MonoBehaviour
             float spread = Mathf.Lerp(startSpread, 360, f);
             source.spread = spread;
         }
+        else
+        {
+            source.spread = startSpread;
+        }
     }
 
     Vector3 GetSourcePos()
@@ -104,7 +108,7 @@ public class AudioZone : MonoBehaviour
             Vector3 endPoint = GetPoint(i + 1);
             Vector3 p = GetIntersection(soundPos, playerPos, point, endPoint);
         
-            if (p != Vector3.positiveInfinity)
+            if (!float.IsPositiveInfinity(p.x))
             {
                 posList.Add(p);
             }

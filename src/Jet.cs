@@ -67,9 +67,9 @@ public class Jet : MonoBehaviour
     private void SetUp()
     {
         settedUp = true;
-        // The integer Random.Range excludes its maximum, so each axis is -1 or 0.
-        int hor = Random.Range(-1, 1);
-        int vert = Random.Range(-1, 1);
+        // Each axis is a random float from -1 to 1, so the jet can come from any direction.
+        float hor = Random.Range(-1f, 1f);
+        float vert = Random.Range(-1f, 1f);
         direction = new Vector3(hor, 0, vert);
         direction.Normalize();
         

@@ -57,7 +57,7 @@ public class PlayerFootsteps : MonoBehaviour
         SetRightSoundSet(textureColor);
 
         Debug.Log(textureColor.r + " " + textureColor.g + " " + textureColor.b);
-        Debug.Log(currentSet.name);
+        Debug.Log(currentSet?.name);
     }
 
 
@@ -82,8 +82,12 @@ public class PlayerFootsteps : MonoBehaviour
         {
             t = 0;
             GetSoundArea();
-            stepSource.clip = GetRandomClip();
-            stepSource.Play();
+            // Until the ground under the player has matched a set, no step plays.
+            if (currentSet != null)
+            {
+                stepSource.clip = GetRandomClip();
+                stepSource.Play();
+            }
         }
     }
 

@@ -24,7 +24,8 @@ public class PlayerMovement : MonoBehaviour
         {
             Cursor.lockState = CursorLockMode.Confined;
         }
-        float rotY = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * mouseSensitivity;
+        // Scaled by timeScale, so the player does not turn while paused.
+        float rotY = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * mouseSensitivity * Time.timeScale;
         transform.localEulerAngles = new Vector3(0, rotY, 0);
         float hor = Input.GetAxis("Horizontal");
         float vert = Input.GetAxis("Vertical");

@@ -93,19 +93,27 @@ public class JobTests : Scene
         Assert.All(steps, s => Assert.StartsWith(s.x < -5 / 3f ? "grass" : "stone", s.clip));
         Assert.Contains(steps, s => s.x > 5 / 3f);
         Assert.All(steps.Skip(1).Zip(steps), p => Assert.NotEqual(p.First.clip, p.Second.clip));
+
+        // A walker whose first ground colour has no set plays nothing yet.
+        GameObject red = Make("Red", 3, 1, 0);
+        red.AddComponent<PlayerFootsteps>().Set("pm", pm).Set("stepSource", red.AddComponent<AudioSource>()).Set("soundSets", sets);
+        Assert.DoesNotContain(Enumerable.Range(0, 50).SelectMany(i => Step()), line => line.Contains("Red"));
     }
 
     [Fact]
     public void OcclusionIsTheShareOfClearRays()
     {
-        Make("Player", 0, 1, 10).AddComponent<PlayerSpacialAudio>();
+        // The player's own collider is not on the blocking layer, 6.
+        Make("Player", 0, 1, 10).AddComponent<PlayerSpacialAudio>().gameObject.AddComponent<BoxCollider>();
         GameObject emitter = Make("Emitter", 0, 1, 0);
         AudioSource source = emitter.AddComponent<AudioSource>();
         emitter.AddComponent<AudioBlocking>().Set("source", source);
         Host.Frame();
         Assert.Equal(1.01f, source.volume, 4);
 
-        BoxCollider wall = Make("Wall", 0.4f, 1, 5).AddComponent<BoxCollider>();
+        GameObject wallObject = Make("Wall", 0.4f, 1, 5);
+        wallObject.layer = 6;
+        BoxCollider wall = wallObject.AddComponent<BoxCollider>();
         wall.size = new Vector3(0.3f, 2, 0.2f);
         Host.Frame();
         Assert.Equal(0.61f, source.volume, 4);
@@ -237,8 +245,8 @@ public class JobTests : Scene
     [Fact]
     public void JetFliesOverThenSetsOffTheBomb()
     {
-        // A seed under which the jet's direction is not zero: each axis is -1 or 0.
-        Random.InitState(3);
+        // Under this seed, two integer draws from -1 to 1 would both be 0; the direction must not be.
+        Random.InitState(4);
         GameObject player = Make("Player", 5, 0, 5);
         player.AddComponent<PlayerFootsteps>().Set("pm", player.AddComponent<PlayerMovement>());
         GameObject bomb = Make("Bomb");

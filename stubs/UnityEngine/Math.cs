@@ -109,6 +109,7 @@ namespace UnityEngine
         public int value;
 
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
+        public static implicit operator int(LayerMask mask) => mask.value;
     }
 
     public static class Mathf

@@ -51,6 +51,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool destroyed;
         public string tag = "Untagged";
+        public int layer;
 
         public GameObject(string name = "GameObject")
         {

@@ -55,13 +55,14 @@ namespace UnityEngine
             return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity);
         }
 
-        // The nearest non-trigger box within maxDistance, skipping any box that holds the origin.
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        // The nearest non-trigger box within maxDistance whose layer is in layerMask, skipping any
+        // box that holds the origin.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = -1)
         {
             hitInfo = new RaycastHit();
             Vector3 dir = direction.normalized;
             float nearest = maxDistance;
-            foreach (BoxCollider box in Host.Live<BoxCollider>().Where(b => !b.isTrigger))
+            foreach (BoxCollider box in Host.Live<BoxCollider>().Where(b => !b.isTrigger && (layerMask & 1 << b.gameObject.layer) != 0))
             {
                 float near = 0, far = nearest;
                 for (int a = 0; a < 3; a++)
