@@ -36,7 +36,7 @@ public class AudioBlocking : MonoBehaviour
         Vector3 startPos = transform.position - (r * sampleWidth / 2);
         // Rays sit at both ends of the width, so numOfRays must be at least 2.
         float widthPerRay = sampleWidth / (numOfRays - 1);
-        float totalHits = numOfRays;
+        float clearRays = numOfRays;
         for (int i = 0; i < numOfRays; i++)
         {
             Debug.DrawRay(startPos + r * widthPerRay * i, dir, Color.red);
@@ -45,11 +45,11 @@ public class AudioBlocking : MonoBehaviour
             if (Physics.Raycast( startPos + r * widthPerRay * i, dir, out hit, dir.magnitude, layerMask))
             {
                 Debug.Log(hit.collider.gameObject.name);
-                totalHits--;
+                clearRays--;
             }
         }
-        Debug.Log(totalHits / numOfRays + 0.01f);
+        Debug.Log(clearRays / numOfRays + 0.01f);
         // For example, 5 rays with 2 hits gives 3/5 + 0.01 = 0.61.
-        source.volume = totalHits / numOfRays + 0.01f;
+        source.volume = clearRays / numOfRays + 0.01f;
     }
 }

@@ -73,13 +73,14 @@ public class AudioZone : MonoBehaviour
    
         // Both distances are measured from the LineRenderer's transform. The player is inside when
         // nearer than the outline point.
-        float distToStart = Vector3.Distance(lr.transform.position, playerPosition);
+        float distToPlayer = Vector3.Distance(lr.transform.position, playerPosition);
         float distToLine = Vector3.Distance(lr.transform.position, linePoint);
-        if (distToStart < distToLine)
+        if (distToPlayer < distToLine)
         {
-            // Example: distToLine 10, distToStart 9.5 and blendDistance 1 give f = 0.5. The source
-            // goes halfway to the player, and the spread goes halfway from startSpread to 360.
-            float f = (distToLine - distToStart) / blendDistance;
+            // Example: distToLine 10, distToPlayer 9.5 and blendDistance 1 give f = 0.5. The
+            // source goes halfway to the player, and the spread goes halfway from startSpread to
+            // 360.
+            float f = (distToLine - distToPlayer) / blendDistance;
             Vector3 pos = Vector3.Lerp(linePoint, playerPosition, f);
             source.transform.position = pos;
             float spread = Mathf.Lerp(startSpread, 360, f);

@@ -32,7 +32,7 @@ public class Jet : MonoBehaviour
     /// <summary>
     /// Guards SetUp so the direction and start point are chosen only once.
     /// </summary>
-    bool settedUp = false;
+    bool isSetUp = false;
 
     // Start is called before the first frame update
     void Start()
@@ -48,7 +48,7 @@ public class Jet : MonoBehaviour
         t += Time.deltaTime;
         if (t >= waitTime)
         {
-            if (!settedUp)
+            if (!isSetUp)
             {
                 SetUp();
             }
@@ -66,7 +66,7 @@ public class Jet : MonoBehaviour
 
     private void SetUp()
     {
-        settedUp = true;
+        isSetUp = true;
         // Each axis is a random float from -1 to 1, so the jet can come from any direction.
         float hor = Random.Range(-1f, 1f);
         float vert = Random.Range(-1f, 1f);

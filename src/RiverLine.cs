@@ -75,7 +75,7 @@ public class RiverLine : MonoBehaviour
 
         //Get segment length and the distance along it
         float totalDist = Vector3.Distance(linePositions[0].position, linePositions[1].position);
-        float playerDist = Vector3.Distance(linePositions[0].position, this.transform.position);
+        float distAlong = Vector3.Distance(linePositions[0].position, this.transform.position);
 
 
         //Calculate volume between sources
@@ -85,7 +85,7 @@ public class RiverLine : MonoBehaviour
         if (linePositions[0].index < linePositions[1].index)
         {
             // Fraction along the spline, e.g. resolution 4, index 1, halfway: 0.25 * 1.5 = 0.375.
-            newVolume = (1 / (float)resolution) * ((playerDist / totalDist) + linePositions[0].index);
+            newVolume = (1 / (float)resolution) * ((distAlong / totalDist) + linePositions[0].index);
         }
 
         //Segment in reverse order
@@ -93,7 +93,7 @@ public class RiverLine : MonoBehaviour
         {
             // Reversed segment measures from the higher index, so the fraction is flipped and
             // based on the lower one.
-            newVolume = (1 / (float)resolution) * (1 - (playerDist / totalDist) + linePositions[1].index);
+            newVolume = (1 / (float)resolution) * (1 - (distAlong / totalDist) + linePositions[1].index);
         }
 
         sourceA.volume = newVolume;
@@ -106,11 +106,11 @@ public class RiverLine : MonoBehaviour
     // Get the closest point on the spline
     Vector3 ClosestPointOnLine(Vector3 vA, Vector3 vB, Vector3 vPoint)
     {
-        var vVector1 = vPoint - vA;
-        var vVector2 = (vB - vA).normalized;
+        var toPoint = vPoint - vA;
+        var lineDir = (vB - vA).normalized;
 
         var d = Vector3.Distance(vA, vB);
-        var t = Vector3.Dot(vVector2, vVector1);
+        var t = Vector3.Dot(lineDir, toPoint);
 
         // Projection is clamped to the segment ends, so the result never leaves the line between
         // vA and vB.
@@ -120,7 +120,7 @@ public class RiverLine : MonoBehaviour
         if (t >= d)
             return vB;
 
-        var vVector3 = vVector2 * t;
+        var vVector3 = lineDir * t;
 
         var vClosestPoint = vA + vVector3;
 

@@ -16,10 +16,10 @@ public class SplineTesting : MonoBehaviour
 
         for (int i = 0; i <= resolution; i++)
         {
-            Vector3 test = spline.EvaluatePosition(segment * i);
+            Vector3 point = spline.EvaluatePosition(segment * i);
             Debug.Log(segment * i);
             // Spawns a marker at each sample point to show the spline sampling.
-            Instantiate(testObj, test, Quaternion.identity);
+            Instantiate(testObj, point, Quaternion.identity);
         }
 
     }
