@@ -141,7 +141,7 @@ public class AudioZone : MonoBehaviour
         // Indices past the end wrap to 0, and negative ones count back from the end.
         if (index >= lr.positionCount)
         {
-            index = index - index;
+            index = 0;
         }else if (index < 0)
         {
             index = lr.positionCount + index;

@@ -71,7 +71,7 @@ public class RandomSoundPlayer : MonoBehaviour
             float waitTime = Random.Range(waitTimeMin, waitTimeMax);
             // Waiting on the clip length keeps sounds from one source sequential, never
             // overlapping.
-            yield return new WaitForSeconds((float)source.clip.length + waitTime);
+            yield return new WaitForSeconds(source.clip.length + waitTime);
         }
 
     }

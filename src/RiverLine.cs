@@ -120,11 +120,7 @@ public class RiverLine : MonoBehaviour
         if (t >= d)
             return vB;
 
-        var vVector3 = lineDir * t;
-
-        var vClosestPoint = vA + vVector3;
-
-        return vClosestPoint;
+        return vA + lineDir * t;
     }
 
 }

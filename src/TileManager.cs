@@ -44,10 +44,7 @@ public class TileManager : MonoBehaviour
     {
         for (int i = 0; i < freeTiles.Count; i++)
         {
-            int X = movePos[i].x;
-            int Z = movePos[i].z;
-
-            Vector3 pos = new Vector3(X, 0, Z);
+            Vector3 pos = new Vector3(movePos[i].x, 0, movePos[i].z);
 
             // Offsets are scaled by twice size, e.g. (1,0,-1) with size 150 gives 300 on X, -300
             // on Z; movePos needs an entry per free tile.
