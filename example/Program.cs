@@ -8,6 +8,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Splines;
+using static UnityEngine.Host;
 
 Color grass = new Color(0.2f, 0.6f, 0.2f), stone = new Color(0.5f, 0.5f, 0.5f);
 MenuController menu = null;
@@ -16,14 +17,6 @@ AudioSource steps = null, blocked = null, zoneSource = null, riverA = null, rive
 AudioMixer mixer = null;
 PauseMenu pause = null;
 TileGround[] tiles = null;
-
-GameObject Make(string name, float x, float y, float z, Transform parent = null)
-{
-    GameObject o = new GameObject(name);
-    o.transform.position = new Vector3(x, y, z);
-    o.transform.SetParent(parent);
-    return o;
-}
 
 AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
 AudioClip[] Clips(string name, int count, float seconds) => Enumerable.Range(1, count).Select(i => Clip(name + i, seconds)).ToArray();
@@ -128,22 +121,20 @@ void BuildWorld()
 float gameTime = 0;
 int frames = 0;
 
-// Steps frames for the given seconds of frame time, printing the status line once a second.
-void Play(float seconds)
+// After each frame: adds up game time and prints the status line once a second.
+void Status()
 {
-    for (int i = 0; i < MathF.Round(seconds / Host.frameTime) && !Host.quit; i++)
+    gameTime += Time.deltaTime;
+    if (++frames % 50 == 0 && player != null)
     {
-        Host.Frame();
-        gameTime += Time.deltaTime;
-        if (++frames % 50 == 0 && player != null)
-        {
-            Vector3 centre = tiles.Aggregate(Vector3.zero, (sum, t) => sum + t.transform.position) / tiles.Length;
-            mixer.GetFloat("MainVolume", out float volume);
-            Console.WriteLine($"t={gameTime:0.0} player={player.transform.position} step={steps.clip?.name} blocking={blocked.volume:0.00} zone={zoneSource.transform.position} spread={zoneSource.spread:0} "
-                + $"river={riverA.volume:0.00}/{riverB.volume:0.00} slider={sliderA.volume:0.00}/{sliderB.volume:0.00} MainVolume={volume:0.0} tiles={centre} paused={Time.timeScale == 0}");
-        }
+        Vector3 centre = tiles.Aggregate(Vector3.zero, (sum, t) => sum + t.transform.position) / tiles.Length;
+        mixer.GetFloat("MainVolume", out float volume);
+        Console.WriteLine($"t={gameTime:0.0} player={player.transform.position} step={steps.clip?.name} blocking={blocked.volume:0.00} zone={zoneSource.transform.position} spread={zoneSource.spread:0} "
+            + $"river={riverA.volume:0.00}/{riverB.volume:0.00} slider={sliderA.volume:0.00}/{sliderB.volume:0.00} MainVolume={volume:0.0} tiles={centre} paused={Time.timeScale == 0}");
     }
 }
+
+void Play(float seconds) => Host.Run(seconds, Status);
 
 void Press(KeyCode key)
 {

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Splines;
 using Xunit;
+using static UnityEngine.Host;
 
 public class JobTests : Scene
 {

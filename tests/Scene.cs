@@ -32,14 +32,6 @@ public abstract class Scene : IDisposable
         Console.SetError(stderr);
     }
 
-    protected static GameObject Make(string name, float x = 0, float y = 0, float z = 0, Transform parent = null)
-    {
-        GameObject o = new GameObject(name);
-        o.transform.position = new Vector3(x, y, z);
-        o.transform.SetParent(parent);
-        return o;
-    }
-
     protected static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);
 
     protected static void Press(KeyCode key)

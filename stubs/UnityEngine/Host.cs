@@ -57,12 +57,14 @@ namespace UnityEngine
             }
         }
 
-        // Runs frames for the given seconds of unscaled time, or until Application.Quit.
-        public static void Run(float seconds)
+        // Runs frames for the given seconds of unscaled time, or until Application.Quit, calling
+        // afterFrame after each one.
+        public static void Run(float seconds, Action afterFrame = null)
         {
             for (int i = 0; i < MathF.Round(seconds / frameTime) && !quit; i++)
             {
                 Frame();
+                afterFrame?.Invoke();
             }
         }
 
@@ -140,6 +142,15 @@ namespace UnityEngine
             {
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
+        }
+
+        // A new object at the given world position, under parent if one is given.
+        public static GameObject Make(string name, float x = 0, float y = 0, float z = 0, Transform parent = null)
+        {
+            GameObject o = new GameObject(name);
+            o.transform.position = new Vector3(x, y, z);
+            o.transform.SetParent(parent);
+            return o;
         }
 
         // Sets a serialized field, private ones too, by name, as the engine's scene loading does.
